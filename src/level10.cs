@@ -231,7 +231,7 @@ public class level10 : MonoBehaviour
         int i;
         for (i = 0; i < len; i++)
         {
-            CardObjs[i].GetComponent<Card>().SetCardBack(i);
+            CardObjs[i].GetComponent<Card>().SetCardBack(i, false);
         }
     }
 
@@ -297,7 +297,7 @@ public class level10 : MonoBehaviour
             i = randomShowList[j];
             // answer_index is a holder index compared with card.GetId(). Holder i is set up with
             // id i here and in InitCardArray.
-            CardObjs[i].GetComponent<Card>().SetCardImg(i, cardPicture[randomCardList[j]]);
+            CardObjs[i].GetComponent<Card>().SetCardImg(i, cardPicture[randomCardList[j]], true);
         }
     }
 
