@@ -496,21 +496,21 @@ public class level13 : MonoBehaviour
         }
         else if (type == 5)
         {
-            connectIndex = new int[] { 1, 1, 3, 1, 0 };
+            connectIndex = new int[] { 1, 1, 3, 0, 0 };
             answerIndex = new int[] { 3, 3, 3, 1, 3 };
             dir = new int[] { 1, 0, 1, 0, 1, 0 };
             xyIndex = new int[,] { { 3, 0 }, { 2, 3 }, { 5, 2 }, { 2, 5 }, { 3, 5 }, { 3, 8 } };
         }
         else if (type == 6)
         {
-            connectIndex = new int[] { 0, 1, 3, 1, 0 };
+            connectIndex = new int[] { 0, 1, 3, 0, 0 };
             answerIndex = new int[] { 3, 3, 3, 1, 3 };
             dir = new int[] { 1, 0, 1, 0, 1, 0 };
             xyIndex = new int[,] { { 2, 0 }, { 2, 3 }, { 5, 2 }, { 2, 5 }, { 3, 5 }, { 3, 8 } };
         }
         else if (type == 7)
         {
-            connectIndex = new int[] { 0, 0, 3, 1, 0 };
+            connectIndex = new int[] { 0, 0, 3, 0, 0 };
             answerIndex = new int[] { 3, 3, 2, 1, 3 };
             dir = new int[] { 1, 0, 1, 0, 1, 0 };
             xyIndex = new int[,] { { 2, 0 }, { 2, 3 }, { 5, 3 }, { 2, 5 }, { 3, 5 }, { 3, 8 } };
@@ -531,7 +531,7 @@ public class level13 : MonoBehaviour
         }
         else if (type == 10)
         {
-            connectIndex = new int[] { 0, 1, 2, 0, 1 };
+            connectIndex = new int[] { 0, 1, 2, 0, 0 };
             answerIndex = new int[] { 3, 3, 3, 0, 3 };
             dir = new int[] { 0, 1, 0, 1, 0, 1 };
             xyIndex = new int[,] { { 0, 2 }, { 3, 2 }, { 2, 5 }, { 5, 3 }, { 5, 3 }, { 8, 3 } };
