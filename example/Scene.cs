@@ -224,22 +224,27 @@ public class Scene
         if (type == typeof(GameObject) && name == "CardPre")
         {
             // A prefab is an asset, not an object of the scene.
-            GameObject card = MakeImage(name).gameObject;
-            Player.objects.Remove(card);
-            card.AddComponent<Button>();
-            Card front = card.AddComponent<Card>();
-            front.frontImg = new Sprite("front");
-            front.backImg = new Sprite("back");
-            return card;
+            GameObject prefab = MakeImage(name).gameObject;
+            Player.objects.Remove(prefab);
+            prefab.AddComponent<Button>();
+            Card card = prefab.AddComponent<Card>();
+            card.frontImg = new Sprite("front");
+            card.backImg = new Sprite("back");
+            return prefab;
         }
         if (type == typeof(GameObject))
         {
-            GameObject cell = new GameObject(name);
-            MakeImage("Image").transform.parent = cell.transform;
-            new GameObject("Text").AddComponent<Text>().transform.parent = cell.transform;
-            return cell;
+            return MakeCell(name);
         }
         return null;
+    }
+
+    static GameObject MakeCell(string name)
+    {
+        GameObject cell = new GameObject(name);
+        MakeImage("Image").transform.parent = cell.transform;
+        new GameObject("Text").AddComponent<Text>().transform.parent = cell.transform;
+        return cell;
     }
 
     static Image MakeImage(string name)
@@ -252,10 +257,9 @@ public class Scene
     /// </summary>
     static Button MakeButton(string name)
     {
-        Button button = MakeImage(name).gameObject.AddComponent<Button>();
-        MakeImage("Image").transform.parent = button.transform;
-        new GameObject("Text").AddComponent<Text>().transform.parent = button.transform;
-        return button;
+        GameObject cell = MakeCell(name);
+        cell.AddComponent<Image>();
+        return cell.AddComponent<Button>();
     }
 
     /// <summary>

@@ -26,11 +26,6 @@ namespace UnityEngine
         {
             get { return new Vector3(1, 1, 1); }
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
     }
 
     public struct Color
