@@ -60,7 +60,8 @@ public static class Program
                 break;
             case "tap":
                 bool right = words.Length > 1 && words[1] == "right";
-                Button button = scene.Tap(words.Length > (right ? 2 : 1) ? int.Parse(words[right ? 2 : 1]) : 0, right);
+                int at = right ? 2 : 1;
+                Button button = scene.Tap(words.Length > at ? int.Parse(words[at]) : 0, right);
                 if (button == null)
                 {
                     Console.WriteLine("no such button: " + command);
