@@ -4,10 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The start: loads the scene of the script given by name, runs its first frame, then takes one
-/// command a line from standard input (wait SECONDS, tap N, tap right N, escape, show). A load of
-/// "home" goes on with StartGame's scene; any other scene load, Application.Quit or the end of
-/// input ends the run.
+/// The start: loads the scene of the script given by name (a level's after home's first frame),
+/// runs its first frame, then takes one command a line from standard input (wait SECONDS, tap N,
+/// tap right N, escape, show). A load of "home" goes on with StartGame's scene; any other scene
+/// load, Application.Quit or the end of input ends the run.
 /// </summary>
 public static class Program
 {
@@ -36,6 +36,12 @@ public static class Program
 
     public static void Start(string script)
     {
+        if (script.StartsWith("level"))
+        {
+            // The game reaches a level from home, whose first frame loads the saved values, through
+            // the SelectLevel scene, which is not part of the code; this start stands in for its choice.
+            Start("StartGame");
+        }
         Console.WriteLine("scene: " + script);
         over = false;
         scene = new Scene(script);

@@ -81,13 +81,20 @@ public class Levels
     [Theory, MemberData(nameof(All))]
     public void Score_and_stars_are_each_saved_only_when_beaten(string level, int number, int[] stars, float penalty)
     {
-        Play.Start(level);
-        PublicValue.star[number] = 3;
+        // Each run starts from the saved file, as a user's runs do.
+        string other = level == "level1" ? "level2" : "level1";
+        Play.Start(other);
+        Play.Do(Play.RightTap(), "wait 61");
+        Play.Restart(level);
+        Play.ScoreTo(stars[0]);
+        Play.Do("wait 61");
+        Play.Restart(level);
         Play.Do(Play.RightTap(), "wait 61");
         Assert.Contains("load scene: gameover", Play.Printed());
-        Assert.Equal(1, PlayerPrefsX.GetIntArray("Score")[number]);
-        Assert.Empty(PlayerPrefsX.GetIntArray("Star"));
-        Assert.Equal(3, PublicValue.star[number]);
+        int[] score = PlayerPrefsX.GetIntArray("Score");
+        Assert.Equal(stars[0], score[number]);
+        Assert.Equal(1, score[other == "level1" ? 1 : 2]);
+        Assert.Equal(1, PlayerPrefsX.GetIntArray("Star")[number]);
     }
 
     [Theory, MemberData(nameof(All))]
@@ -108,7 +115,7 @@ public class Levels
         Play.Start(level);
         Play.Do(Play.RightTap(), "escape");
         Assert.Contains("load scene: SelectLevel", Play.Printed());
-        Assert.Empty(PlayerPrefsX.GetIntArray("Score"));
+        Assert.Equal(new int[PublicValue.MaxLevel], PlayerPrefsX.GetIntArray("Score"));
         Assert.Equal(0, PublicValue.score[number]);
         Assert.Equal(0, PublicValue.score_tmp);
     }

@@ -21,20 +21,20 @@ static class Play
     public static void Start(string script)
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "PlayerPrefs-" + Guid.NewGuid() + ".txt");
+        Restart(script);
+    }
+
+    /// <summary>
+    /// A later run: the values start anew and the saved ones are kept.
+    /// </summary>
+    public static void Restart(string script)
+    {
         PublicValue.score = new int[PublicValue.MaxLevel];
         PublicValue.star = new int[PublicValue.MaxLevel];
         PublicValue.score_tmp = 0;
         PublicValue.star_tmp = 0;
         PublicValue.practiceMode = false;
         PublicValue.soundEnable = true;
-        Restart(script);
-    }
-
-    /// <summary>
-    /// Loads the scene again, keeping the saved values.
-    /// </summary>
-    public static void Restart(string script)
-    {
         output = new StringWriter();
         Console.SetOut(output);
         Program.Start(script);

@@ -161,9 +161,10 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         /// <summary>
-        /// The file, one key and value a line; the host may point it elsewhere.
+        /// The file, one key and value a line, in ~/.config/unity3d whether or not ~/.config is there
+        /// yet; the host may point it elsewhere.
         /// </summary>
-        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "PlayerPrefs.txt");
+        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", "PlayerPrefs.txt");
 
         static Dictionary<string, string> values;
         static string valuesPath;
