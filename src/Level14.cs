@@ -57,12 +57,13 @@ public class level14 : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs only outside practice mode. Once started, each 0.04 s tick takes 0.04 s off the clock,
-    /// plus 2 s when an error is pending. The red tint and label last one tick.
+    /// Runs only outside practice mode. Once started, each tick takes the time since the last one
+    /// off the clock, plus 2 s when an error is pending. The red tint and label last one tick.
     /// </summary>
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
             if (isStartClock)
@@ -76,13 +77,14 @@ public class level14 : MonoBehaviour
                     errorClock = false;
                 }
 
-                totalTime -= .04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0f)
                 {
                     totalTime = 0f;
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(.04f);
 
             if (totalTime != 60f && totalTime != 0f)
@@ -259,20 +261,21 @@ public class level14 : MonoBehaviour
     {
         for (int i = 0; i < maxNum; i++)
         {
-            if (i != answer_index)
+            if (i != maxNum / 2)
             {
                 // Range(0, 100) yields 50 even values out of 100, so each flip is drawn half the
-                // time.
+                // time, and a tile drawn both ways is turned half round.
                 int XMirro = UnityEngine.Random.Range(0, 100);
                 int YMirro = UnityEngine.Random.Range(0, 100);
 
+                Smile[i].transform.Find("Image").GetComponent<Image>().transform.localScale = Vector3.one;
                 if (XMirro % 2 == 0)
                 {
                     Smile[i].transform.Find("Image").GetComponent<Image>().transform.localScale = new Vector3(-1f, 1f, 1f);
                 }
                 if (YMirro % 2 == 0)
                 {
-                    Smile[i].transform.Find("Image").GetComponent<Image>().transform.localScale = new Vector3(1f, -1f, 1f);
+                    Smile[i].transform.Find("Image").GetComponent<Image>().transform.localScale = new Vector3(Smile[i].transform.Find("Image").transform.localScale.x, -1f, 1f);
                 }
             }
         }

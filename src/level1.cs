@@ -52,6 +52,7 @@ public class level1 : MonoBehaviour
 	IEnumerator ShowClock()
 	{
 		yield return new WaitForSeconds(0.01f);
+		float lastTick = Time.time;
 		// In practice mode this loop never runs, so the clock never ticks and time never ends the
 		// game.
 		while (!PublicValue.practiceMode)
@@ -70,7 +71,7 @@ public class level1 : MonoBehaviour
 					errorClock = false;
 				}
 
-				totalTime -= 0.04f;
+				totalTime -= Time.time - lastTick;
 				if (totalTime < 0)
 				{
 					totalTime = 0;
@@ -81,6 +82,7 @@ public class level1 : MonoBehaviour
 
 
 			}
+			lastTick = Time.time;
 			yield return new WaitForSeconds(0.04f);
 
 			// Only the untouched start value and the clamped zero print without decimals.

@@ -54,6 +54,7 @@ public class level10 : MonoBehaviour
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         // In practice mode this loop never runs, so the clock neither counts down nor ends the
         // game.
         while (!PublicValue.practiceMode)
@@ -69,15 +70,16 @@ public class level10 : MonoBehaviour
                     errorClock = false;
                 }
                 
-                // Each tick removes 0.04 s to match the wait below, so 60 s is about 1500 ticks
-                // without penalties.
-                totalTime -= 0.04f;
+                // Each tick removes the time its wait below took, 0.04 s or a frame more, so 60 s
+                // without penalties is 60 s of play.
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0)
                 {
                     totalTime = 0;
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             // The untouched start value and the final zero print without decimals ("60", "0"), and

@@ -73,6 +73,7 @@ public class level11 : MonoBehaviour
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         // In practice mode this loop never runs, so time never runs out. A wrong tap costs 2 s on
         // the next 0.04 s tick.
         while (!PublicValue.practiceMode)
@@ -87,13 +88,14 @@ public class level11 : MonoBehaviour
                     errorClock = false;
                 }
 
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0)
                 {
                     totalTime = 0;
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             if (totalTime != 60 && totalTime != 0)

@@ -101,13 +101,14 @@ public class level13 : MonoBehaviour
         Debug.Log(string.Format("num of words are {0}", textList.Count));
     }
     /// <summary>
-    /// Runs only outside practice mode. Once the first answer is clicked, each pass takes 0.04 s
-    /// off the clock, plus 2 s after a wrong answer. The red tint and the 2-second label are set
-    /// before the wait and cleared after it, so they show for one tick.
+    /// Runs only outside practice mode. Once the first answer is clicked, each pass takes the time
+    /// since the last off the clock, plus 2 s after a wrong answer. The red tint and the 2-second
+    /// label are set before the wait and cleared after it, so they show for one tick.
     /// </summary>
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
             if (isStartClock)
@@ -121,7 +122,7 @@ public class level13 : MonoBehaviour
                     errorClock = false;
                 }
 
-                totalTime -= .04f;
+                totalTime -= Time.time - lastTick;
                 // Clamped so the last display reads 0 and game over follows on this tick.
                 if (totalTime < 0f)
                 {
@@ -129,6 +130,7 @@ public class level13 : MonoBehaviour
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(.04f);
 
             // Exactly 60 or 0 prints without decimals; any other value gets two, e.g. 57.36.

@@ -95,6 +95,7 @@ public class level15 : MonoBehaviour
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         // In practice mode this loop never runs, so time never runs out and the clock text is
         // never updated.
         while (!PublicValue.practiceMode)
@@ -110,7 +111,7 @@ public class level15 : MonoBehaviour
                     show2sec.GetComponent<Text>().enabled = true;
                     errorClock = false;
                 }
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0)
                 {
                     totalTime = 0;
@@ -118,6 +119,7 @@ public class level15 : MonoBehaviour
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             // This shows "60" before the first click and "0" at the end, rather than with two

@@ -71,6 +71,7 @@ public class level16 : MonoBehaviour
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
             if (isStartClock == true)
@@ -84,7 +85,7 @@ public class level16 : MonoBehaviour
                     show2sec.GetComponent<Text>().enabled = true;
                     errorClock = false;
                 }
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0)
                 {
                     totalTime = 0;
@@ -92,6 +93,7 @@ public class level16 : MonoBehaviour
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             if (totalTime != 60 && totalTime != 0)

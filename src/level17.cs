@@ -78,6 +78,7 @@ public class level17 : MonoBehaviour
     IEnumerator ShowClock()
     {
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
             if (isStartClock == true)
@@ -90,7 +91,7 @@ public class level17 : MonoBehaviour
                     show2sec.GetComponent<Text>().enabled = true;
                     errorClock = false;
                 }
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0)
                 {
                     totalTime = 0;
@@ -98,6 +99,7 @@ public class level17 : MonoBehaviour
                     ShowGameOver();
                 }
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             if (totalTime != 60 && totalTime != 0)

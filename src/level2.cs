@@ -64,13 +64,14 @@ public class level2 : MonoBehaviour {
 
     /// <summary>
     /// Countdown that runs only outside practice mode, so practice rounds have no time limit. Each
-    /// 0.04 s tick removes 0.04, so totalTime tracks real seconds once the first click starts the
-    /// clock.
+    /// tick removes the time since the last one, so totalTime tracks real seconds once the first
+    /// click starts the clock.
     /// </summary>
     IEnumerator ShowClock()
     {
 
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
             
@@ -86,7 +87,7 @@ public class level2 : MonoBehaviour {
                     errorClock = false;
                 }
 
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0f)
                 {
                     totalTime = 0f;
@@ -94,6 +95,7 @@ public class level2 : MonoBehaviour {
                 }
 
             }
+            lastTick = Time.time;
             // The red clock and penalty text stay up for this one tick, then are reset below.
             yield return new WaitForSeconds(0.04f);
 

@@ -66,6 +66,7 @@ public class level3 : MonoBehaviour {
     {
 
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
 
@@ -81,7 +82,7 @@ public class level3 : MonoBehaviour {
                     errorClock = false;
                 }
 
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0f)
                 {
                     totalTime = 0f;
@@ -89,6 +90,7 @@ public class level3 : MonoBehaviour {
                 }
 
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             if (totalTime != 60f && totalTime != 0f)

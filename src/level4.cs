@@ -80,6 +80,7 @@ public class level4 : MonoBehaviour {
     {
 
         yield return new WaitForSeconds(0.01f);
+        float lastTick = Time.time;
         while (!PublicValue.practiceMode)
         {
 
@@ -94,7 +95,7 @@ public class level4 : MonoBehaviour {
                     errorClock = false;
                 }
 
-                totalTime -= 0.04f;
+                totalTime -= Time.time - lastTick;
                 if (totalTime < 0f)
                 {
                     totalTime = 0f;
@@ -102,6 +103,7 @@ public class level4 : MonoBehaviour {
                 }
 
             }
+            lastTick = Time.time;
             yield return new WaitForSeconds(0.04f);
 
             if (totalTime != 60f && totalTime != 0f)
