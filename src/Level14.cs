@@ -275,7 +275,7 @@ public class level14 : MonoBehaviour
                 }
                 if (YMirro % 2 == 0)
                 {
-                    Smile[i].transform.Find("Image").GetComponent<Image>().transform.localScale = new Vector3(Smile[i].transform.Find("Image").transform.localScale.x, -1f, 1f);
+                    Smile[i].transform.Find("Image").GetComponent<Image>().transform.localScale = new Vector3(XMirro % 2 == 0 ? -1f : 1f, -1f, 1f);
                 }
             }
         }
