@@ -13,9 +13,9 @@ public class warn : MonoBehaviour
         //启动定时器，5秒后加载首页
         Invoke("LoadSceneHome", 5);
         //启动首页弹窗广告
-        StartCoroutine(BetterShowScore());
+        StartCoroutine(ShowBannerAd());
     }
-    IEnumerator BetterShowScore()
+    IEnumerator ShowBannerAd()
     {
         //加载一条横幅广告
         PublicValue.AdsTestBanner.LoadAd(AdsType.AdsType_ExpressBanner);
