@@ -394,7 +394,7 @@ public class level11 : MonoBehaviour
             int colorVal = optionColorCode[colorTypeList[i]];
             // Splits 0xRRGGBB into channels. For 0xFF0000, 0xFF0000 / 65536 = 255 gives r = 1, and
             // 0xFF0000 / 256 % 256 = 0 gives g = 0 and b = 0.
-            float r = (int)(colorVal / (256 * 256)) / 255f, g = (int)(colorVal / 256 % 256) / 255f, b = (int)(colorVal % 256) / 255f;
+            float r = colorVal / (256 * 256) / 255f, g = colorVal / 256 % 256 / 255f, b = colorVal % 256 / 255f;
             Gesture[i].transform.GetChild(0).GetComponent<Image>().color = new Color(r, g, b, 1);                           
         }
     }

@@ -267,7 +267,7 @@ public class level12 : MonoBehaviour
             int colorVal = optionColorCode[colorTypeList[i]];
             // Example: 0x00FF00 gives r = 0, g = 65280 / 256 % 256 = 255 which maps to 1, and b =
             // 0.
-            float r = (int)(colorVal / (256 * 256)) / 255f, g = (int)(colorVal / 256 % 256) / 255f, b = (int)(colorVal % 256) / 255f;
+            float r = colorVal / (256 * 256) / 255f, g = colorVal / 256 % 256 / 255f, b = colorVal % 256 / 255f;
             page[i].GetComponent<Image>().color = new Color(r, g, b, 1);
         }
         // The answer is picked after colouring, independent of the tile's colour, from 0..8 since
