@@ -355,40 +355,40 @@ public class level4 : MonoBehaviour {
     /// - 1 - r). On rank 5, cell 7 (row 1, col 2) goes to 2 * 5 + 3 = 13. The result is ascending
     /// and keeps its count when input cells are distinct and below rank * rank.
     /// </summary>
-    List<int> rotate(List<int> x, int rank)
+    List<int> rotate(List<int> cells, int rank)
     {
-        List<int> xx = new List<int>();
-        List<int> cc = new List<int>();
-        List<int> ii = new List<int>();
+        List<int> grid = new List<int>();
+        List<int> turnedGrid = new List<int>();
+        List<int> turnedCells = new List<int>();
         //任意选定一个顺序，将二维数组化为一维数组，为方便运算
         for (int i = 0; i < rank * rank; i++)
         {
-            if (x.Contains(i))
+            if (cells.Contains(i))
             {
-                xx.Add(1);
+                grid.Add(1);
             }
             else
             {
-                xx.Add(0);
+                grid.Add(0);
             }
 
-            cc.Add(0);
+            turnedGrid.Add(0);
         }
         //转换算法
         for (int i = 0; i < rank * rank; i++)
         {
-            cc[(i % rank) * rank + (rank - (i / rank) - 1)] = xx[i];
+            turnedGrid[(i % rank) * rank + (rank - (i / rank) - 1)] = grid[i];
         }
 
         //最后，进行一个逆运算，将一位数组再化为二维数组
         for (int i = 0; i < rank * rank; i++)
         {
-            if (cc[i] != 0)
+            if (turnedGrid[i] != 0)
             {
-                ii.Add(i);
+                turnedCells.Add(i);
             }
         }
-        return ii;
+        return turnedCells;
     }
 
     void InitCardList()
