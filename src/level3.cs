@@ -247,8 +247,7 @@ public class level3 : MonoBehaviour {
     {
 
         randomList = GetRandom(startNum, endNum, maxNum);
-        int i1 = UnityEngine.Random.Range(0, zhishu.Count);
-        answer_index = zhishu[i1];
+        answer_index = zhishu[UnityEngine.Random.Range(0, zhishu.Count)];
 
         randomList.Add(answer_index);
         // Swaps the appended prime into a random slot so it is not always in the last cell. With p
