@@ -43,8 +43,8 @@ public class level11 : MonoBehaviour
 
     private static int maxNum = 3;
     public Image[] Gesture = new Image[maxNum];
-    public Button[] ResultSelectLeft = new Button[3];
-    public Button[] ResultSelectRight = new Button[3];
+    public Button[] ResultSelectLeft = new Button[maxSpriteNum];
+    public Button[] ResultSelectRight = new Button[maxSpriteNum];
 
     /// <summary>
     /// Index 0 is green, 1 white and 2 red. JustWinOrLose takes the same index as colortype.
